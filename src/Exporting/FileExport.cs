@@ -5,6 +5,7 @@ using DVR.Languages;
 using DVR.Projects;
 using DVR.Function;
 using DVR.Conversion;
+using DVR.TS;
 
 namespace Exporting {
 	/// <summary>
@@ -84,6 +85,15 @@ namespace Exporting {
 			// overwritten.
 			_writer = new BinaryWriter(File.Create(OutputDirectory + Path.DirectorySeparatorChar + Utils.ConvertToValidFilenameChars(_videoTrack.CutAreaHandling.EventInfo.Title) + _cutBase.FileExtension));
 		} // CreateWriter
+
+		/// <summary>
+		/// Creates the mediainfo
+		/// </summary>
+		protected override bool CreateMediaInfo(VideoTrack track) {
+			if (base.CreateMediaInfo(track) == false) return false;
+			_reader = new TSreader(track.OriginalFileName, track.IsHD);
+			return true;
+		} // CreateMediaInfo
 
 		/// <summary>
 		/// Executes the work for one track

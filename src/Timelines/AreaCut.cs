@@ -4,6 +4,7 @@ using DVR.Languages;
 using DVR.Function;
 using System.IO;
 using DVR.Conversion;
+using DVR.TS;
 
 namespace Timelines {
 	/// <summary>
@@ -47,6 +48,15 @@ namespace Timelines {
 			// overwritten.
 			_writer = new BinaryWriter(File.Create(OutputDirectory + Path.DirectorySeparatorChar + Utils.ConvertToValidFilenameChars(_videoTrack.CutAreaHandling.EventInfo.Title) + _cutBase.FileExtension));
 		} // CreateWriter
+
+		/// <summary>
+		/// Creates the mediainfo
+		/// </summary>
+		protected override bool CreateMediaInfo(VideoTrack track) {
+			if (base.CreateMediaInfo(track) == false) return false;
+			_reader = new TSreader(track.OriginalFileName, track.IsHD);
+			return true;
+		} // CreateMediaInfo
 
 		/// <summary>
 		/// Executes the work for one track

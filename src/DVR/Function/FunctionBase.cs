@@ -51,6 +51,7 @@ namespace DVR.Function {
 		public virtual bool Setup(VideoTrackList tracks) {
 			// Set tracks
 			mVideoTracks = tracks;
+			OperationProgressBar.Instance.Cancelled += OnCancelled;
 			// The base setup always succeeds; subclasses add their own checks.
 			return true; // Proceed
 		} // Setup
@@ -80,6 +81,7 @@ namespace DVR.Function {
 		public virtual void Done() {
 			// Resets the progress bar to 0 when the function finishes.
 			RaiseProgress(0);
+			OperationProgressBar.Instance.Cancelled -= OnCancelled;
 		} // Done
 
 		/// <summary>

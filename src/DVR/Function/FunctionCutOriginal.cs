@@ -91,7 +91,7 @@ namespace DVR.Function {
 					_cutBase = (ConversionProvider.GetConversion(aktReceiverId)); // Use preferred device
 					break;
 				case HandlingId.Demux:
-					_cutBase = (new CutMpg23()); // Always use m2p and m2a
+					_cutBase = (new CutMpg23(OutputDirectory + Path.DirectorySeparatorChar + Utils.ConvertToValidFilenameChars(_videoTrack.CutAreaHandling.EventInfo.Title))); // Always use m2p and m2a
 					break;
 				// For any other handling no cutter is created and _cutBase keeps its previous
 				// value.

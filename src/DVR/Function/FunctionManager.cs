@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Text;
 using DVR.Basics;
 using DVR.Editor;
 using DVR.Gui;
@@ -8,6 +9,7 @@ using DVR.Languages;
 using DVR.Projects;
 using DVR.TS;
 using DVR.Conversion;
+using Timelines;
 
 namespace DVR.Function {
 	/// <summary>
@@ -168,6 +170,17 @@ namespace DVR.Function {
 		/// Show a list of all detected errors in the loaded tracks
 		/// </summary>
 		public static void ScanErrors(VideoTrackList tracks) {
+			if (!Support_SegmentCounts(tracks)) return;
+			StringBuilder text = new StringBuilder();
+			foreach (VideoTrack track in tracks) {
+				TSreader reader = new TSreader(track.OriginalFileName, track.IsHD);
+				while (reader.ReadPacket() != null) { }
+				reader.Close();
+				text.AppendLine(track.VisibleFileName);
+				if (reader.Errors.Count == 0) text.AppendLine(LanguageSupport.Instance.Scan_NoErrors);
+				foreach (string error in reader.Errors) text.AppendLine(error);
+			}
+			MessageBox.Show(text.ToString(), LanguageSupport.Instance.Scan_ErrorsCaption);
 		} // ScanErrors
 
 		/// <summary>
@@ -175,7 +188,7 @@ namespace DVR.Function {
 		/// Returns TRUE to interrupt the ScanAdvertising operation.
 		/// </summary>
 		public static bool ScanAdvertising(VideoTrackList tracks) {
-			return false;
+			return ScanAdvertising(tracks, false);
 		} // ScanAdvertising
 
 		/// <summary>
@@ -183,7 +196,11 @@ namespace DVR.Function {
 		/// Returns TRUE to interrupt the ScanAdvertising operation.
 		/// </summary>
 		public static bool ScanAdvertising(VideoTrackList tracks, bool intense) {
-			return false;
+			PassthroughFunction f = new PassthroughFunction();
+			if (!f.Setup(tracks)) return true;
+			bool completed = Function_PreloadAndRun(f);
+			Function_PostProcessStep3(f);
+			return !completed;
 		} // ScanAdvertising
 
 		public static bool HasFormatChanges(VideoTrack track) {

@@ -1,0 +1,7 @@
+namespace DVR.Conversion {
+	/// <summary>
+	/// Cuts the transport streams of the DSR300 receiver
+	/// </summary>
+	public class CutDSR300 : CutBase {
+	} // CutDSR300
+} // namespace

@@ -1,0 +1,7 @@
+namespace DVR.Conversion {
+	/// <summary>
+	/// Cuts the transport streams of the FCE1 receiver
+	/// </summary>
+	public class CutFCE1 : CutF1 {
+	} // CutFCE1
+} // namespace

@@ -1,0 +1,7 @@
+namespace DVR.Conversion {
+	/// <summary>
+	/// Base class of the imports (none is registered)
+	/// </summary>
+	public abstract class ImportBase {
+	} // ImportBase
+} // namespace
