@@ -92,18 +92,24 @@ namespace DVR.TS {
 			int pid = GetPid(packet);
 			int counter = packet[3] & 0x0F;
 			int last;
-			string place = "Packet " + number + ", PID 0x" + pid.ToString("X") + ": ";
 			if (packet[0] != 0x47) {
-				mErrors.Add(place + "sync byte lost");
+				AddError(number, pid, "sync byte lost");
 			} else if ((packet[1] & 0x80) != 0) {
-				mErrors.Add(place + "transport error");
+				AddError(number, pid, "transport error");
 			} else if (HasPayload(packet) && pid != 0x1FFF) {
 				if (mCounters.TryGetValue(pid, out last) && counter != ((last + 1) & 0x0F)) {
-					mErrors.Add(place + "continuity counter " + counter + " after " + last);
+					AddError(number, pid, "continuity counter " + counter + " after " + last);
 				}
 				mCounters[pid] = counter;
 			}
 		} // CheckPacket
+
+		/// <summary>
+		/// Notes what is wrong with the packet, naming its number and PID
+		/// </summary>
+		private void AddError(long number, int pid, string what) {
+			mErrors.Add("Packet " + number + ", PID 0x" + pid.ToString("X") + ": " + what);
+		} // AddError
 
 		/// <summary>
 		/// Closes the recording
