@@ -44,17 +44,16 @@ namespace Exporting {
 			// check if it is FAT32 and if every file will be < 4GB
 			long totalFrameSize = 0;
 
-			// Each track adds its frame total plus one unit per cut area, so the estimate includes
-			// per-area overhead.
-			foreach (VideoTrack track in VideoTracks) {
-				foreach (CutArea aktCutArea in track.CutAreaHandling.CutAreas) {
-					totalFrameSize += aktCutArea.PlaybackLength.FrameCount;
-				}
-				totalFrameSize += track.CutAreaHandling.CutAreas.Count;
+			// This track's output file holds its frames plus one frame per cut area, so the
+			// estimate includes per-area overhead.
+			foreach (CutArea aktCutArea in _videoTrack.CutAreaHandling.CutAreas) {
+				totalFrameSize += aktCutArea.PlaybackLength.FrameCount;
 			}
+			totalFrameSize += _videoTrack.CutAreaHandling.CutAreas.Count;
 
-			// 4294967295 is 2^32 - 1, the FAT32 file size limit; only FAT32 targets are refused.
-			if (totalFrameSize > 4294967295 && Utils.CheckIfStillFat32(OutputDirectory)) {
+			// 4294967295 is 2^32 - 1, the FAT32 file size limit; only FAT32 targets are refused,
+			// and only for them are the frames turned into bytes with the recording's bytes per frame.
+			if (Utils.CheckIfStillFat32(OutputDirectory) && totalFrameSize * _reader.BytesPerFrame > 4294967295) {
 				MessageBox.Show(LanguageSupport.Instance.Cut_OutputfileGreaterThan4GB, LanguageSupport.Instance.Cut_ErrorCannotStart);
 				return false;
 			}

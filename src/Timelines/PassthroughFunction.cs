@@ -27,7 +27,7 @@ namespace Timelines {
 		} // Setup
 
 		protected override bool TrackSetup(VideoTrack track) {
-			// No per-track checks, so Run never stops early for this function.
+			// No per-track checks, so only a cancel stops Run early for this function.
 			return true;
 		} // TrackSetup
 

@@ -1,4 +1,6 @@
 using System.IO;
+using System.Text.RegularExpressions;
+using System.Threading;
 using DVR.Conversion;
 using DVR.Function;
 using DVR.Projects;
@@ -134,6 +136,23 @@ namespace DVR.Tests {
 			tracks[0].ReceiverHandling.SelectedIndex = 0;
 			Assert.True(ConversionProvider.IsAnyDeviceSelected());
 		} // ConversionProviderAnswersForEachReceiver
+
+		/// <summary>
+		/// The speed shown is of the bytes read since the last update: never a recording's size a second for a cut slowed below that
+		/// </summary>
+		[Fact]
+		public void SpeedCountsTheBytesReadSinceTheLastUpdate() {
+			string sd = Recordings.Copy();
+			FunctionManager.ProgressHandler slow = (sender, progress) => Thread.Sleep(15);
+			FunctionManager.Progress += slow;
+			try {
+				MatchCollection speeds = Regex.Matches(Recordings.Capture(() => FunctionManager.ConvertToTS(Load(sd, new CutArea(0, 50)))), @"(\d+) KB/s");
+				Assert.NotEmpty(speeds);
+				foreach (Match speed in speeds) Assert.True(long.Parse(speed.Groups[1].Value) < new FileInfo(sd).Length / 1024, speed.Value);
+			} finally {
+				FunctionManager.Progress -= slow;
+			}
+		} // SpeedCountsTheBytesReadSinceTheLastUpdate
 
 		/// <summary>
 		/// An empty recording, a missing recording and an area whose start is not before its end

@@ -59,7 +59,7 @@ namespace DVR.Tests {
 		} // ScanAdvertisingRunsTheLinkScan
 
 		/// <summary>
-		/// A cancel raised through the progress bar stops a running cut
+		/// A cancel raised through the progress bar stops a running cut, and the tracks after it are not cut
 		/// </summary>
 		[Fact]
 		public void CancelStopsARunningCut() {
@@ -69,12 +69,15 @@ namespace DVR.Tests {
 			};
 			for (int run = 0; run < 2; run++) {
 				string sd = Recordings.Copy();
-				VideoTrackList tracks = new VideoTrackList { new VideoTrack(sd) };
+				string hd = Recordings.Copy(true);
+				VideoTrackList tracks = new VideoTrackList { new VideoTrack(sd), new VideoTrack(hd) };
 				tracks[0].CutAreaHandling.CutAreas.Add(new CutArea(0, 50));
+				tracks[1].CutAreaHandling.CutAreas.Add(new CutArea(0, 50));
 				if (run == 1) FunctionManager.Progress += cancel;
 				FunctionManager.ConvertToTS(tracks);
 				FunctionManager.Progress -= cancel;
 				lengths[run] = new FileInfo(Path.ChangeExtension(sd, null) + "_cut.ts").Length;
+				Assert.Equal(run == 0, File.Exists(Path.ChangeExtension(hd, null) + "_cut.ts"));
 			}
 			Assert.True(lengths[1] > 0 && lengths[1] < lengths[0] / 2);
 		} // CancelStopsARunningCut

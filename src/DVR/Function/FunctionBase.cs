@@ -68,8 +68,13 @@ namespace DVR.Function {
 				_videoTrack = track;
 				// A failed setup returns without calling TrackDone for that track.
 				if (!TrackSetup(track)) return false;
-				TrackRun(track); // execute track
-				TrackDone(track);
+				try {
+					TrackRun(track); // execute track
+				} finally {
+					TrackDone(track);
+				}
+				// A cancel stops the run before the next track and counts as not completed.
+				if (Cancelled) return false;
 			}
 
 			return true; // Proceed

@@ -28,6 +28,11 @@ namespace DVR.Function {
 		private DateTime lastUpdatedPB;
 
 		/// <summary>
+		/// Bytes the reader had read at the last speed update; TrackRun sets it once the movie index is built.
+		/// </summary>
+		private long mLastBytesReadPB;
+
+		/// <summary>
 		/// This method will be called when the function gets some tracks to work with
 		/// </summary>
 		public override bool Setup(VideoTrackList tracks) {
@@ -114,12 +119,13 @@ namespace DVR.Function {
 			if ((now - lastUpdatedPB).TotalMilliseconds > 1000) {
 				double matD;
 
-				// Bytes read divided by seconds elapsed; e.g. 2,097,152 bytes over 2 s gives
-				// 1,048,576 B/s, shown as 1024 KB/s.
-				matD = (_reader.BytesRead / ((now - lastUpdatedPB).TotalMilliseconds / 1000));
+				// Bytes read since the last update divided by seconds elapsed; e.g. 2,097,152 bytes
+				// over 2 s gives 1,048,576 B/s, shown as 1024 KB/s.
+				matD = ((_reader.BytesRead - mLastBytesReadPB) / ((now - lastUpdatedPB).TotalMilliseconds / 1000));
 				OperationProgressBar.Instance.SetSpeed(matD / 1024);
 
 				lastUpdatedPB = now;
+				mLastBytesReadPB = _reader.BytesRead;
 			}
 		} // ShowProgress
 
@@ -135,6 +141,7 @@ namespace DVR.Function {
 			_cutBase.Progress += OnCutBase_Progress;
 
 			lastUpdatedPB = DateTime.Now;
+			mLastBytesReadPB = _reader.BytesRead;
 
 			try {
 				// Catch any progress events that the reader raises
@@ -157,8 +164,9 @@ namespace DVR.Function {
 		/// Handles the cancellation
 		/// </summary>
 		protected override void OnCancelled(object sender, EventArgs e) {
-			// Cancellation is requested through each cut area of the current track, not through
-			// the function's flag.
+			// The function's flag stops the run before the next track; each cut area of the
+			// current track stops the cut that is running.
+			base.OnCancelled(sender, e);
 			foreach (CutArea aktCutArea in _videoTrack.CutAreaHandling.CutAreas) {
 				aktCutArea.RequestCancel = true;
 			}

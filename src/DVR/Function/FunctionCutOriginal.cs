@@ -46,17 +46,14 @@ namespace DVR.Function {
 			long totalFrameSize = 0;
 			// The size check is skipped when no handling has been chosen.
 			if (aktHandlingId != HandlingId.None) {
-				foreach (VideoTrack track in VideoTracks) {
-
-					foreach (CutArea aktCutArea in track.CutAreaHandling.CutAreas) {
-						// The size is estimated from frame counts across all tracks, not byte
-						// counts; the sum is compared against the FAT32 limit.
-						totalFrameSize += aktCutArea.PlaybackLength.FrameCount;
-					}
+				// Each track has its own output file, so only this track's areas are counted.
+				foreach (CutArea aktCutArea in _videoTrack.CutAreaHandling.CutAreas) {
+					totalFrameSize += aktCutArea.PlaybackLength.FrameCount;
 				}
 
-				// The limit only matters when the output directory is on FAT32.
-				if (totalFrameSize > un31Bits && Utils.CheckIfStillFat32(OutputDirectory)) {
+				// The limit only matters when the output directory is on FAT32; only then are the
+				// frames turned into bytes with the recording's bytes per frame.
+				if (Utils.CheckIfStillFat32(OutputDirectory) && totalFrameSize * _reader.BytesPerFrame > un31Bits) {
 					MessageBox.Show(LanguageSupport.Instance.Function_StartingErrorFatFileTooLarge, LanguageSupport.Instance.General_ThisFileCannotBeOpened);
 					return false;
 				}

@@ -153,16 +153,17 @@ namespace DVR.Function {
 		/// </summary>
 		public static string Preview(VideoTrack track, Timestamp time) {
 			string fileName = "";
-			// The extractor is disposed only on the normal path; an exception from Extract skips
-			// Dispose.
+			// The extractor is disposed also when Extract throws.
 			ImageExtractor _ImageExtractor = new ImageExtractor(track.OriginalFileName, track.IsHD, true);
-			string tmpFileName = _ImageExtractor.Extract(time);
-			// An empty name from Extract means no image; the method then returns "".
-			if (tmpFileName != "") {
-				fileName = tmpFileName;
+			try {
+				string tmpFileName = _ImageExtractor.Extract(time);
+				// An empty name from Extract means no image; the method then returns "".
+				if (tmpFileName != "") {
+					fileName = tmpFileName;
+				}
+			} finally {
+				_ImageExtractor.Dispose();
 			}
-
-			_ImageExtractor.Dispose();
 			return fileName;
 		} // Preview
 

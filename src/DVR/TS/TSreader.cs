@@ -231,6 +231,21 @@ namespace DVR.TS {
 		} // PacketCount
 
 		/// <summary>
+		/// Returns the recording's average bytes per video frame, 0 when it has no video; counting the frames reads it to its end
+		/// </summary>
+		public long BytesPerFrame {
+			get {
+				long frames = 0;
+				byte[] packet;
+				Position = 0;
+				while ((packet = ReadPacket()) != null) {
+					if (GetPid(packet) == mVideoPid && IsPayloadStart(packet)) frames++;
+				}
+				return frames == 0 ? 0 : mStream.Length / frames;
+			}
+		} // BytesPerFrame
+
+		/// <summary>
 		/// Returns all bytes read so far
 		/// </summary>
 		public long BytesRead {
