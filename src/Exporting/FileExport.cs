@@ -51,9 +51,9 @@ namespace Exporting {
 			}
 			totalFrameSize += _videoTrack.CutAreaHandling.CutAreas.Count;
 
-			// 4294967295 is 2^32 - 1, the FAT32 file size limit; only FAT32 targets are refused,
-			// and only for them are the frames turned into bytes with the recording's bytes per frame.
-			if (Utils.CheckIfStillFat32(OutputDirectory) && totalFrameSize * _reader.BytesPerFrame > 4294967295) {
+			// Only FAT32 targets are refused, and only for them are the frames turned into bytes
+			// with the recording's bytes per frame.
+			if (Utils.CheckIfStillFat32(OutputDirectory) && totalFrameSize * _reader.BytesPerFrame > FunctionCutOriginal.MaxFat32FileSize) {
 				MessageBox.Show(LanguageSupport.Instance.Cut_OutputfileGreaterThan4GB, LanguageSupport.Instance.Cut_ErrorCannotStart);
 				return false;
 			}

@@ -17,7 +17,7 @@ namespace DVR.Function {
 		/// <summary>
 		/// The value is 2^32 - 1, the largest file size FAT32 allows.
 		/// </summary>
-		private const long un31Bits = 4294967295;
+		internal const long MaxFat32FileSize = 4294967295;
 
 		private HandlingId aktHandlingId;
 		private int aktReceiverId;
@@ -53,7 +53,7 @@ namespace DVR.Function {
 
 				// The limit only matters when the output directory is on FAT32; only then are the
 				// frames turned into bytes with the recording's bytes per frame.
-				if (Utils.CheckIfStillFat32(OutputDirectory) && totalFrameSize * _reader.BytesPerFrame > un31Bits) {
+				if (Utils.CheckIfStillFat32(OutputDirectory) && totalFrameSize * _reader.BytesPerFrame > MaxFat32FileSize) {
 					MessageBox.Show(LanguageSupport.Instance.Function_StartingErrorFatFileTooLarge, LanguageSupport.Instance.General_ThisFileCannotBeOpened);
 					return false;
 				}
