@@ -85,13 +85,13 @@ namespace DVR.Function {
 		/// <summary>
 		/// Finishes the function and detaches the progress handlers
 		/// </summary>
-		private static void Function_PostProcessStep3(FunctionBase function) {
+		private static void Function_PostProcess(FunctionBase function) {
 			// Done raises progress 0 while the handlers are still attached, so listeners see the
 			// bar reset before detaching.
 			function.Done();
 			function.Progress -= Function_Progress;
 			function.NextProgressSegment -= Function_NextProgressSegment;
-		} // Function_PostProcessStep3
+		} // Function_PostProcess
 
 		/// <summary>
 		/// Converts selected files to .ts
@@ -109,7 +109,7 @@ namespace DVR.Function {
 			if (Function_PreloadAndRun(f)) { }
 			// Runs whether or not the job completed or was cancelled, so handlers are always
 			// detached after a run.
-			Function_PostProcessStep3(f);
+			Function_PostProcess(f);
 		} // ConvertToTS
 
 		/// <summary>
@@ -121,7 +121,7 @@ namespace DVR.Function {
 			f.HandlingId = HandlingId.ToM2TS;
 			if (!f.Setup(tracks)) return;
 			if (Function_PreloadAndRun(f)) { }
-			Function_PostProcessStep3(f);
+			Function_PostProcess(f);
 		} // ConvertToM2TS
 
 		/// <summary>
@@ -133,7 +133,7 @@ namespace DVR.Function {
 			f.HandlingId = HandlingId.CutDevice;
 			if (!f.Setup(tracks)) return;
 			if (Function_PreloadAndRun(f)) { }
-			Function_PostProcessStep3(f);
+			Function_PostProcess(f);
 		} // CutDevice
 
 		/// <summary>
@@ -145,7 +145,7 @@ namespace DVR.Function {
 			f.HandlingId = HandlingId.Demux;
 			if (!f.Setup(tracks)) return;
 			if (Function_PreloadAndRun(f)) { }
-			Function_PostProcessStep3(f);
+			Function_PostProcess(f);
 		} // Demux
 
 		/// <summary>
@@ -154,15 +154,15 @@ namespace DVR.Function {
 		public static string Preview(VideoTrack track, Timestamp time) {
 			string fileName = "";
 			// The extractor is disposed also when Extract throws.
-			ImageExtractor _ImageExtractor = new ImageExtractor(track.OriginalFileName, track.IsHD, true);
+			ImageExtractor imageExtractor = new ImageExtractor(track.OriginalFileName, track.IsHD, true);
 			try {
-				string tmpFileName = _ImageExtractor.Extract(time);
+				string tmpFileName = imageExtractor.Extract(time);
 				// An empty name from Extract means no image; the method then returns "".
 				if (tmpFileName != "") {
 					fileName = tmpFileName;
 				}
 			} finally {
-				_ImageExtractor.Dispose();
+				imageExtractor.Dispose();
 			}
 			return fileName;
 		} // Preview
@@ -200,7 +200,7 @@ namespace DVR.Function {
 			PassthroughFunction f = new PassthroughFunction();
 			if (!f.Setup(tracks)) return true;
 			bool completed = Function_PreloadAndRun(f);
-			Function_PostProcessStep3(f);
+			Function_PostProcess(f);
 			return !completed;
 		} // ScanAdvertising
 
