@@ -68,7 +68,7 @@ namespace DVR.Function {
 
 
 		/// <summary>
-		/// Creates hd/sd people
+		/// Creates the hd/sd reader
 		/// </summary>
 		protected virtual bool CreateMediaInfo(VideoTrack track) {
 			try {
@@ -117,12 +117,12 @@ namespace DVR.Function {
 
 			// The speed display is refreshed at most once per second.
 			if ((now - lastUpdatedPB).TotalMilliseconds > 1000) {
-				double matD;
+				double bytesPerSecond;
 
 				// Bytes read since the last update divided by seconds elapsed; e.g. 2,097,152 bytes
 				// over 2 s gives 1,048,576 B/s, shown as 1024 KB/s.
-				matD = ((_reader.BytesRead - mLastBytesReadPB) / ((now - lastUpdatedPB).TotalMilliseconds / 1000));
-				OperationProgressBar.Instance.SetSpeed(matD / 1024);
+				bytesPerSecond = ((_reader.BytesRead - mLastBytesReadPB) / ((now - lastUpdatedPB).TotalMilliseconds / 1000));
+				OperationProgressBar.Instance.SetSpeed(bytesPerSecond / 1024);
 
 				lastUpdatedPB = now;
 				mLastBytesReadPB = _reader.BytesRead;
