@@ -50,12 +50,7 @@ namespace DVR.Conversion {
 		public virtual void Init(TSreader reader, IFrameChecker frameChecker) {
 			_reader = reader;
 			_frameChecker = frameChecker;
-			if (!mCreateMovieIndex) return;
-			_reader.Position = 0;
-			byte[] packet;
-			for (long number = 0; (packet = _reader.ReadPacket()) != null; number++) {
-				if (TSreader.GetPid(packet) == _reader.VideoPid && TSreader.IsPayloadStart(packet)) mMovieIndex.Add(number);
-			}
+			if (mCreateMovieIndex) mMovieIndex.AddRange(_reader.FrameStarts);
 		} // Init
 
 		/// <summary>

@@ -27,6 +27,11 @@ namespace DVR.TS {
 		private List<string> mErrors = new List<string>();
 
 		/// <summary>
+		/// The packet numbers of the video frame starts, once FrameStarts has read them
+		/// </summary>
+		private List<long> mFrameStarts;
+
+		/// <summary>
 		/// The last continuity counter of each PID
 		/// </summary>
 		private Dictionary<int, int> mCounters = new Dictionary<int, int>();
@@ -231,17 +236,28 @@ namespace DVR.TS {
 		} // PacketCount
 
 		/// <summary>
-		/// Returns the recording's average bytes per video frame, 0 when it has no video; counting the frames reads it to its end
+		/// Returns the packet numbers of the video frame starts; the first call reads the recording to its end
+		/// </summary>
+		public List<long> FrameStarts {
+			get {
+				if (mFrameStarts == null) {
+					mFrameStarts = new List<long>();
+					byte[] packet;
+					Position = 0;
+					for (long number = 0; (packet = ReadPacket()) != null; number++) {
+						if (GetPid(packet) == mVideoPid && IsPayloadStart(packet)) mFrameStarts.Add(number);
+					}
+				}
+				return mFrameStarts;
+			}
+		} // FrameStarts
+
+		/// <summary>
+		/// Returns the recording's average bytes per video frame, 0 when it has no video
 		/// </summary>
 		public long BytesPerFrame {
 			get {
-				long frames = 0;
-				byte[] packet;
-				Position = 0;
-				while ((packet = ReadPacket()) != null) {
-					if (GetPid(packet) == mVideoPid && IsPayloadStart(packet)) frames++;
-				}
-				return frames == 0 ? 0 : mStream.Length / frames;
+				return FrameStarts.Count == 0 ? 0 : mStream.Length / FrameStarts.Count;
 			}
 		} // BytesPerFrame
 
